@@ -194,9 +194,9 @@ namespace Utils
             // Only left double-clicks on a cell count, not on headers.
             if (colindex >= 0 && rowindex >= 0 && e.Button == MouseButtons.Left)
             {
-                // New-item mode allows editing even in a select mode, so that the new row can be
+                // New-item mode allows editing the new row even in a select mode, so that it can be
                 // filled in.
-                if (CanEditItem || data_.IsNewItemMode) 
+                if (CanEditItem || (data_.IsNewItemMode && data_.GetItem(rowindex) == data_.NewItem))
                 {
                     var item = data_.GetItem(rowindex);
 

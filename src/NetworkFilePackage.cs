@@ -202,7 +202,7 @@ namespace Utils
                 paths = fd.FileNames;
             }
             
-            NetworkFilePackage pack = Get(p.Section,p.Package,p.CustomCrypt);
+            NetworkFilePackage pack = Get(p.Section,p.Package,null);
             if (pack == null)
             {
                 // A missing package is created empty first.
