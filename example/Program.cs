@@ -22,8 +22,9 @@ static class Program
         string[] files = args.Skip(1).ToArray();
         if (!NetworkFilePackage.AddWithDate(new NetworkFileParams(Section, Package, null), files.Length > 0 ? files : null, true))
             Console.WriteLine("Nothing stored");
-        foreach (var f in Pack().Files()) Console.WriteLine(f.FullTitle + ": " + f.Data.Length + " bytes");
-        Console.WriteLine("Package dates: " + Pack().Info);
+        var pack = Pack();
+        foreach (var f in pack.Files()) Console.WriteLine(f.FullTitle + ": " + f.Data.Length + " bytes");
+        Console.WriteLine("Package dates: " + pack.Info);
 
         DataGridDialog.Open(Members());
         var picked = DataGridDialog.SelectSingle(Members());
