@@ -62,8 +62,16 @@ namespace Utils
             for (int i = 0; i < columns_.Count; i++)
             {
                 object value = columns_[i].Property.Property.GetValue(item, null);
-                if (OnCellBound != null) OnCellBound(item, i, value, value == null ? "" : value.ToString());
+                if (OnCellBound != null) OnCellBound(item, i, value, Text(value));
             }
+        }
+
+        /// <summary>
+        /// A value as the grid shows it: "" for null.
+        /// </summary>
+        static string Text(object value)
+        {
+            return value == null ? "" : value.ToString();
         }
 
         void SetNewItem(object item)
@@ -88,8 +96,7 @@ namespace Utils
         {
             foreach (var c in columns_)
             {
-                object value = c.Property.Property.GetValue(NewItem, null);
-                if (c.IsNotNull && (value == null || value.ToString() == ""))
+                if (c.IsNotNull && Text(c.Property.Property.GetValue(NewItem, null)) == "")
                 {
                     message = "\"" + c.Caption + "\" must be filled in";
                     return false;
@@ -117,7 +124,7 @@ namespace Utils
             var c = columns_[column];
             PropertyInfo p = c.Property.Property;
             object old = p.GetValue(item, null);
-            string text = Interaction.InputBox(c.Caption, Title, old == null ? "" : old.ToString());
+            string text = Interaction.InputBox(c.Caption, Title, Text(old));
             // InputBox gives "" when it is cancelled.
             if (text == "") return;
             object value;
