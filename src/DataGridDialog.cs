@@ -30,6 +30,7 @@ namespace Utils
             d.Init(data);
             d.Text = data.Title;
             d.ShowDialog();
+            d.Dispose();
             return d.SelectedItem;
         }
         public object SelectedItem { get; set;}
@@ -38,6 +39,7 @@ namespace Utils
         int? width_;
         int? height_;
         IDataGrid data_;
+        ContextMenu menu_;
         bool canAddNewItem_ = true;
         
         private DataGridDialog(DataGridDialogSelectMode mode,bool canAddNewItem, int? width = null, int? height = null)
@@ -140,7 +142,9 @@ namespace Utils
                 if (data_.IsNewItemMode && item == data_.NewItem) return;
                 if (!CanEditItem) return;
 
-                ContextMenu m = new ContextMenu();
+                // The menu of the previous right-click is closed by now.
+                if (menu_ != null) menu_.Dispose();
+                ContextMenu m = menu_ = new ContextMenu();
                 var deleteItem = m.MenuItems.Add("Delete");
                 deleteItem.Click += (DeleteItem);
                 // DeleteItem reads the row index back from Tag. The Edit item's Tag carries the
@@ -150,6 +154,8 @@ namespace Utils
                 var editItem = m.MenuItems.Add("Edit");
                 editItem.Click += EditItem;
                 editItem.Tag = new int[] { rowindex, colindex };
+                // A right-click on the row header (column -1) can delete the row but edits no cell.
+                editItem.Enabled = colindex >= 0;
 
 
                 var cr = grid.GetCellDisplayRectangle(colindex, rowindex, false);

@@ -119,8 +119,8 @@ namespace Utils
                 byte[] imgdata = Data;
                 if (imgdata == null) return null;
                 MemoryStream ms = new MemoryStream(imgdata);
+                // The stream stays open: the image reads from it for as long as it lives.
                 Image img = (imgdata == null) ? null : Image.FromStream(ms);
-                ms.Close();
                 return img;
             }
         }

@@ -34,11 +34,12 @@ namespace Utils
         public bool ClearAll()
         {
             // Member files that are missing are skipped. The ones that exist are renamed to
-            // ".del", not deleted.
+            // ".del", not deleted; an older ".del" copy gives way to the newer one.
             foreach (string uid in UIDS)
             {
                 if (File.Exists(FilePath(Section, uid)))
                 {
+                    File.Delete(FilePath(Section, uid) + ".del");
                     File.Move(FilePath(Section, uid), FilePath(Section, uid) + ".del");
                 }
             }
@@ -63,10 +64,15 @@ namespace Utils
             // The package data is the list of member uids joined by "\n".
             Data = Encoding.UTF8.GetBytes(string.Join("\n", s.ToArray()));
 
-            // A member file is renamed only after the reduced list has been saved.
+            // A member file is renamed only after the reduced list has been saved. A missing one is
+            // skipped, and an older ".del" copy gives way to the newer one.
             if (Save())
             {
-                File.Move(FilePath(Section, uid), FilePath(Section, uid) + ".del");
+                if (File.Exists(FilePath(Section, uid)))
+                {
+                    File.Delete(FilePath(Section, uid) + ".del");
+                    File.Move(FilePath(Section, uid), FilePath(Section, uid) + ".del");
+                }
                 return true;
             }
             else return false;
@@ -183,8 +189,7 @@ namespace Utils
                 // This changes the caller's params object, so every file in this batch gets the
                 // same date.
                 p.EffectiveDate = ad.Date;
-                Add(p, paths);
-                return true;
+                return Add(p, paths);
             }
             else return false;
         }
@@ -205,10 +210,10 @@ namespace Utils
             NetworkFilePackage pack = Get(p.Section,p.Package,null);
             if (pack == null)
             {
-                // A missing package is created empty first.
+                // A missing package is created empty first; if that fails, nothing is stored.
                 pack = Make(null, p.Section, p.Package);
             }
-            return Add(pack, paths,p);
+            return pack != null && Add(pack, paths,p);
         }
         /// <summary>
         /// Добавляем, для пересохранения файлов с другими параметрами

@@ -93,6 +93,7 @@ public class StorageTests : IDisposable
         Assert.Equal(new[] { "a", "b" }, pack.Files(Keys).Select(f => f.Title));
         Assert.Equal(2, pack.UIDS.Length);
         Assert.Empty(pack.Files());
+        Assert.False(NetworkFilePackage.Add(new NetworkFileParams("nosection", "pack", null), new[] { Disk("c.txt", "c") }));
 
         NetworkFilePackage.Make(pack.Files(Keys).Select(f => NetworkFile.Save(f.Data, new NetworkFileParams("sec", null, f.EffectiveDate)).UID).ToArray(), "sec", "plain", "Plain");
         var plain = NetworkFilePackage.Get("sec", "plain", null);
