@@ -146,7 +146,7 @@ namespace Utils
                 if (menu_ != null) menu_.Dispose();
                 ContextMenu m = menu_ = new ContextMenu();
                 var deleteItem = m.MenuItems.Add("Delete");
-                deleteItem.Click += (DeleteItem);
+                deleteItem.Click += DeleteItem;
                 // DeleteItem reads the row index back from Tag. The Edit item's Tag carries the
                 // pair {row, column}.
                 deleteItem.Tag = rowindex;
@@ -258,19 +258,19 @@ namespace Utils
             
         }
 
-        private void toolStripButton1_Click(object sender, EventArgs e)
+        private void tbNewItem_Click(object sender, EventArgs e)
         {
             data_.CreateNewItem();
         }
 
-        private void toolStripButton2_Click_1(object sender, EventArgs e)
+        private void tbSaveItem_Click(object sender, EventArgs e)
         {
             string message = string.Empty;
             // When a save fails, the data object supplies the message that is shown.
             if (!data_.SaveNewItem(ref message)) MessageBox.Show(message);
         }
 
-        private void toolStripButton3_Click(object sender, EventArgs e)
+        private void tbCancelItem_Click(object sender, EventArgs e)
         {
             data_.CancelNewItem();
         }
