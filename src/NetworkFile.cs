@@ -41,7 +41,7 @@ namespace Utils
         {
             // A non-empty Title gives "Title.Ext", then FileName is tried, then "UID.Ext". For
             // example, Title "report" with Ext "pdf" gives "report.pdf".
-            get { return (Title != "") ? (Title + "." + (Ext)) : (FileName != "") ? FileName : (UID + "." + (Ext)); }
+            get { return (Title != "") ? (Title + "." + Ext) : (FileName != "") ? FileName : (UID + "." + Ext); }
         }
 
         public void View()
@@ -118,10 +118,8 @@ namespace Utils
             {
                 byte[] imgdata = Data;
                 if (imgdata == null) return null;
-                MemoryStream ms = new MemoryStream(imgdata);
                 // The stream stays open: the image reads from it for as long as it lives.
-                Image img = (imgdata == null) ? null : Image.FromStream(ms);
-                return img;
+                return Image.FromStream(new MemoryStream(imgdata));
             }
         }
 
@@ -151,7 +149,7 @@ namespace Utils
         public string SaveTemporary()
         {
             
-            string path = System.Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + @"\kdctmp";
+            string path = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + @"\kdctmp";
             Directory.CreateDirectory(path);
             // Every call writes a new GUID-named file, and nothing here removes these files.
             path = path + @"\" + Guid.NewGuid().ToString() + '.' + Ext;
@@ -170,12 +168,12 @@ namespace Utils
             }
             return path;
         }
-        static NetworkFile Read(byte[] bb, string[] customCrypt)
+        static NetworkFile Read(byte[] bytes, string[] customCrypt)
         {
             try
             {
-                NetworkFile e = null;
-                if (Pack.UnpackRecord(out e, bb))
+                NetworkFile file = null;
+                if (Pack.UnpackRecord(out file, bytes))
                 {
 
                     // The layers are removed in the reverse order of Save: the custom key first,
@@ -186,19 +184,19 @@ namespace Utils
                         if ((customCrypt.Length != 2) || (customCrypt[0].Length != 16) || (customCrypt[1].Length != 32))
                             throw new Exception("Wrong keys for custom cryptography");
 
-                        e.Data = Pack.Decrypt(e.Data, customCrypt[0], customCrypt[1]);
+                        file.Data = Pack.Decrypt(file.Data, customCrypt[0], customCrypt[1]);
                     }
-                    if (e.Crypt)
+                    if (file.Crypt)
                     {
-                        e.Data = Pack.Decrypt(e.Data, Key16, Key32);
+                        file.Data = Pack.Decrypt(file.Data, Key16, Key32);
                     }
-                    if (e.GZip)
+                    if (file.GZip)
                     {
-                        e.Data = Pack.GZipDecompress(e.Data);
+                        file.Data = Pack.GZipDecompress(file.Data);
                     }
 
 
-                    return e;
+                    return file;
                 }
             }
             catch (Exception ex)
@@ -216,8 +214,8 @@ namespace Utils
                 
                 string path = FilePath(section, uid);
                 if (!File.Exists(path)) return null;
-                byte[] bb = File.ReadAllBytes(path);
-                NetworkFile f = Read(bb, customCrypt);
+                byte[] bytes = File.ReadAllBytes(path);
+                NetworkFile f = Read(bytes, customCrypt);
                 // A file whose stored uid or section does not match the requested path is treated
                 // as absent.
                 if ((f == null) || (f.UID != uid) || (f.Section != section)) return null;
@@ -286,14 +284,14 @@ namespace Utils
         /// <summary>
         /// Записывает в файл по секции и uid
         /// </summary>
-        static bool Save(NetworkFile fi, string[] customCrypt = null)
+        static bool Save(NetworkFile file, string[] customCrypt = null)
         {
             
             try
             {
-                string path = fi.FilePath();
+                string path = file.FilePath();
                 NetworkFile f = new NetworkFile();
-                copy(fi, f);
+                copy(file, f);
 
                 // Gzip runs first, then the built-in key, then the custom key. The gzip and crypt
                 // flags are stored with the record so Read knows which layers to undo. The custom
@@ -315,10 +313,10 @@ namespace Utils
                     f.Data = Pack.Encrypt(f.Data, customCrypt[0], customCrypt[1]);
                 }
 
-                byte[] bb = Pack.PackRecord(f);
+                byte[] bytes = Pack.PackRecord(f);
                 // This overwrites any existing file. The section folder is not created here, and a
                 // missing folder ends in the catch below, which returns false.
-                File.WriteAllBytes(path, bb);
+                File.WriteAllBytes(path, bytes);
                 return true;
             }
             catch (Exception ex)
