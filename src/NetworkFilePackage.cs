@@ -54,15 +54,15 @@ namespace Utils
         /// </summary>
         public bool RemoveFromPackage(string uid)
         {
-            List<string> s = new List<string>();
+            List<string> uids = new List<string>();
 
             foreach (string u in UIDS)
             {
-                if (u != uid) s.Add(u);
+                if (u != uid) uids.Add(u);
             }
 
             // The package data is the list of member uids joined by "\n".
-            Data = Encoding.UTF8.GetBytes(string.Join("\n", s.ToArray()));
+            Data = Encoding.UTF8.GetBytes(string.Join("\n", uids.ToArray()));
 
             // A member file is renamed only after the reduced list has been saved. A missing one is
             // skipped, and an older ".del" copy gives way to the newer one.
@@ -220,10 +220,10 @@ namespace Utils
         /// </summary>
         public static bool Add(NetworkFilePackage pack, string[] paths, NetworkFileParams p)
         {
-            List<string> s = new List<string>();
+            List<string> uids = new List<string>();
 
             // The existing uids are kept first and new ones are appended in path order.
-            foreach (string u in pack.UIDS) s.Add(u);
+            foreach (string u in pack.UIDS) uids.Add(u);
 
             foreach (string path in paths)
             {
@@ -235,10 +235,10 @@ namespace Utils
                 }
                 // When p.UID is set, every path is written to that one uid and the uid is listed
                 // once per path.
-                s.Add(f.UID);
+                uids.Add(f.UID);
             }
 
-            return Make(s.ToArray(), pack.Section, pack.UID, pack.Title) != null;
+            return Make(uids.ToArray(), pack.Section, pack.UID, pack.Title) != null;
         }
         /// <summary>
         /// Читает пакет из файла по uid и секции
@@ -251,9 +251,9 @@ namespace Utils
             if (f == null) return null;
             else
             {
-                NetworkFilePackage p = new NetworkFilePackage();
-                Record.copy(f, p);
-                return p;
+                NetworkFilePackage pack = new NetworkFilePackage();
+                Record.copy(f, pack);
+                return pack;
             }
         }
     }
